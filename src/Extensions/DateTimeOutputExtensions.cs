@@ -24,7 +24,7 @@ namespace Monitor.Shared.Extensions
                 if (datetime.Date == DateTime.Now.Date)
                 {
                     // For example, "Today 14:05:00", or just "Today" when time is excluded.
-                    return $"Today{datetime.ToString(format)}";
+                    return includeTime ? $"Today{datetime.ToString(format)}" : "Today";
                 }
             }
             return datetime.ToString($"{dateFormat}{format}");

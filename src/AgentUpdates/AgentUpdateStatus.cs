@@ -1,0 +1,6 @@
+namespace Monitor.Shared.AgentUpdates
+{
+    public class AgentUpdateStatus
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Monitor.Shared.WatchReports
+{
+    public class WatchReport
+    {
+    }
+}
