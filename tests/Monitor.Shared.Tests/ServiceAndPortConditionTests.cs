@@ -33,14 +33,14 @@ public class ServiceAndPortConditionTests
     }
 
     [Fact]
-    public void A_refused_probe_breaches_and_an_accepted_one_is_clear()
+    public void A_probe_not_accepted_breaches_and_an_accepted_one_is_clear()
     {
         var telemetry = Probes(
-            new ProbeResult { Host = "DB.internal", Port = 5432, Outcome = ProbeOutcome.Refused },
+            new ProbeResult { Host = "DB.internal", Port = 5432, Outcome = ProbeOutcome.TimedOut },
             new ProbeResult { Host = "db.internal", Port = 5433, Outcome = ProbeOutcome.Accepted },
-            new ProbeResult { Host = "cache.internal", Port = 5432, Outcome = ProbeOutcome.TimedOut });
+            new ProbeResult { Host = "cache.internal", Port = 5432, Outcome = ProbeOutcome.Refused });
 
-        Assert.Equal(new ConditionObservation("DB.internal:5432", true, "DB.internal:5432", "Probe of DB.internal:5432 from web-01: Refused"),
+        Assert.Equal(new ConditionObservation("DB.internal:5432", true, "DB.internal:5432", "Probe of DB.internal:5432 from web-01: TimedOut"),
             Assert.Single(Evaluate(new PortCheckCondition { Host = "db.internal", Port = 5432 }, telemetry)));
         Assert.False(Assert.Single(Evaluate(new PortCheckCondition { Host = "db.internal", Port = 5433 }, telemetry)).Breaching);
         Assert.Empty(Evaluate(new PortCheckCondition { Host = "db.internal", Port = 5432 }, new ServerTelemetrySnapshot()));
