@@ -2,7 +2,7 @@ namespace Monitor.Shared.Reporting
 {
     /// <summary>
     /// The named report perspectives a server's data can be viewed as. Independent of the
-    /// registry report builder: these drive the server Report page (Phase D.4), which gives
+    /// registry report builder: these drive the server Report page, which gives
     /// the server section a chart and table, like the System page.
     /// </summary>
     public enum ReportKind

@@ -2,7 +2,7 @@ namespace Monitor.Shared.ServerInformation
 {
     /// <summary>
     /// Where a server sits in the client lifecycle: waiting for its first report, reporting
-    /// normally, or deliberately switched off by the user (Phase F.3) - a first-class state the
+    /// normally, or deliberately switched off by the user - a first-class state the
     /// dashboard shows in its own right rather than as a synthesised alert.
     /// </summary>
     public enum AgentActivity

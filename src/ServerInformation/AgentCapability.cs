@@ -3,7 +3,7 @@ namespace Monitor.Shared.ServerInformation
     /// <summary>
     /// The capability flags an agent advertises on its heartbeat so the platform can surface
     /// optional features and withhold server-driven actions from clients that could not carry them
-    /// out (DEVIATIONS #62-#64, #71).
+    /// out.
     /// </summary>
     public static class AgentCapability
     {

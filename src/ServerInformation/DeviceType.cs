@@ -1,7 +1,7 @@
 namespace Monitor.Shared.ServerInformation
 {
     /// <summary>
-    /// What sort of machine a device is (Deviation #72). Monitor treats the same naming, planned
+    /// What sort of machine a device is. Monitor treats the same naming, planned
     /// and activity rules for every device, but a server warrants stronger alerting and more
     /// attention than a desktop: a planned server is always monitored and always dual-colour-coded,
     /// where a desktop is only strict and discovered if it was already set up.

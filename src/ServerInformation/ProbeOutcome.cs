@@ -2,7 +2,7 @@ namespace Monitor.Shared.ServerInformation
 {
     /// <summary>
     /// The result of a single connectivity probe, recorded by the client against its server
-    /// register (WhatNext item 1). The client assesses whether each configured connection works
+    /// register. The client assesses whether each configured connection works
     /// and reports the outcome; the distinction between a service that is up (accepted) and one
     /// that refuses the connection is the same one used elsewhere in Monitor.
     /// </summary>

@@ -20,8 +20,8 @@ namespace Monitor.Shared.SystemStatuses
         // The application program is running and available.
         Running = 2,
 
-        // The system has been deliberately withdrawn from monitoring (Ways of Working item
-        // 29): nothing checks it, so no monitor event is created for its stopped state, and
+        // The system has been deliberately withdrawn from monitoring: nothing checks it,
+        // so no monitor event is created for its stopped state, and
         // its open notifications are acknowledged in one step. The level is the monitor's own
         // position; whether something emails about that is the separate Suppressed flag, so
         // "Disabled but suppressed" can stay carefully quiet while still being worked.
