@@ -1,4 +1,5 @@
 using System;
+using Monitor.Shared.Notifications;
 
 namespace Monitor.Shared.Alerting;
 
@@ -46,7 +47,7 @@ public class AlertRule
 
     public string Category { get; set; } = string.Empty;
 
-    public int Priority { get; set; } = 3;
+    public int Priority { get; set; } = NotificationRules.DefaultPriority;
 
     public string Description { get; set; } = string.Empty;
     public string Remedy { get; set; } = string.Empty;

@@ -39,7 +39,7 @@ namespace Monitor.Shared.Notifications
         /// <summary>
         /// Same value as NotificationRules.DefaultPriority.
         /// </summary>
-        public int DefaultPriority { get; set; } = 3;
+        public int DefaultPriority { get; set; } = NotificationRules.DefaultPriority;
 
         public NotificationDefaults ToDefaults()
             => new(DefaultCategory, DefaultPriority, ShowMinutesAfterHandled);
