@@ -5,9 +5,8 @@ namespace Monitor.Shared.General
     public abstract class ChangeRequest
     {
         /// <summary>
-        /// Get-only, so it is fixed at construction. UtcNow is already UTC, so ToUniversalTime
-        /// leaves it unchanged.
+        /// Get-only, so it is fixed at construction.
         /// </summary>
-        public DateTime Created { get; } = DateTime.UtcNow.ToUniversalTime();
+        public DateTime Created { get; } = DateTime.UtcNow;
     }
 }
