@@ -36,6 +36,6 @@ namespace Monitor.Shared.Client
         /// </summary>
         Task<int> HandleOwnNotificationsAsync(string notificationMessage, string handledMessage, string handledBy, object value = null, string category = null, string processName = null, CancellationToken cancellationToken = default);
         Task<int> HandleAllNotificationsForSystemAsync(string handledMessage, string handledBy, string category = null, CancellationToken cancellationToken = default);
-        Task<bool> WatchReport(Guid watchId, DateTime reportTime, string resultResult, CancellationToken cancellationToken = default);
+        Task<bool> WatchReport(Guid watchId, DateTime reportTime, string result, CancellationToken cancellationToken = default);
     }
 }
